@@ -1,0 +1,64 @@
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class DataStore
+{
+    public static string saveFilePath = "/ctd23.dat";
+
+    public delegate void OnLoadFinishedEvent();
+    public static event OnLoadFinishedEvent OnLoadFinished;
+
+    /// <summary>
+    /// Saves game svo data to save file on the device
+    /// </summary>
+    public static void Save()
+    {
+        BinaryFormatter bf = new BinaryFormatter();
+        FileStream file = File.Create(Application.persistentDataPath + saveFilePath);
+
+        PlayerData playerData = new PlayerData();
+        playerData.GamesData = PlayerDataStore.GamesData;
+
+        bf.Serialize(file, playerData);
+        file.Close();
+    }
+
+    /// <summary>
+    /// Loads game save data from save file on device
+    /// </summary>
+    public static void Load()
+    {
+        if (File.Exists(Application.persistentDataPath + saveFilePath))
+        {
+            Debug.Log("DATA STORE FILE EXISTS");
+
+            BinaryFormatter bf = new BinaryFormatter();
+            FileStream file = File.Open(Application.persistentDataPath + saveFilePath, FileMode.Open);
+
+            PlayerData playerData = (PlayerData)bf.Deserialize(file);
+            file.Close();
+
+            PlayerDataStore.GamesData = playerData.GamesData;
+        }
+        else
+        {
+            Debug.Log("DATA STORE FILE DOES NOT EXIST");
+
+            PlayerDataStore.GamesData = new Dictionary<string, GameData>();
+        }
+
+        Debug.Log("FINISHED LOADING");
+    }
+
+    /// <summary>
+    /// Resets game save data
+    /// </summary>
+    public static void Reset()
+    {
+        PlayerDataStore.GamesData = new Dictionary<string, GameData>();
+
+        Save();
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ExpandableGameViewAnimationLinker : MonoBehaviour
+{
+    [SerializeField] private ExpandableGameViewUIController gameViewController;
+
+    public void ShrinkGameView()
+    {
+        gameViewController.ShrinkGameViewPanel();
+    }
+}

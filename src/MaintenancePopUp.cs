@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class MaintenancePopUp : BasePopUp 
+{
+    // Constructor
+    public MaintenancePopUp()
+    {
+        PopUpType = global::PopUpType.None;
+    }
+
+    // Constructor
+    public MaintenancePopUp(PopUpType type)
+    {
+        PopUpType = type; 
+    }
+}
