@@ -128,8 +128,9 @@ public static class Host
         if (text != null && !string.IsNullOrEmpty(text.text))
             line += " \"" + text.text.Replace("\n", "\\n") + "\"";
         Image image = obj.GetComponent<Image>();
-        if (image != null && (image.sprite != null || image.fillAmount < 1f || !image.enabled))
-            line += " [image" + (image.sprite != null ? " " + image.sprite.texture.width + "x" + image.sprite.texture.height : "") + (image.fillAmount < 1f ? " fill " + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture) : "") + (image.enabled ? "" : " off") + "]";
+        if (image != null && (image.sprite != null || image.fillAmount < 1f || !image.enabled || !image.color.Equals(Color.white)))
+            line += " [image" + (image.sprite != null ? " " + image.sprite.texture.width + "x" + image.sprite.texture.height : "") + (image.fillAmount < 1f ? " fill " + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture) : "")
+                + (image.color.Equals(Color.white) ? "" : " colour " + image.color.r.ToString("0.##", CultureInfo.InvariantCulture) + "," + image.color.g.ToString("0.##", CultureInfo.InvariantCulture) + "," + image.color.b.ToString("0.##", CultureInfo.InvariantCulture)) + (image.enabled ? "" : " off") + "]";
         Button button = obj.GetComponent<Button>();
         if (button != null && !button.interactable)
             line += " [button off]";
