@@ -65,6 +65,13 @@ public static class Host
         GameObject obj = Find(parts[0]);
         if (obj == null)
             return "no active object " + parts[0];
+        Button button = obj.GetComponent<Button>();
+        if (parts[1] == "click" && button != null)
+        {
+            if (button.interactable)
+                button.onClick.Invoke();
+            return button.interactable ? "" : parts[0] + " is not interactable";
+        }
         string[] args = parts.Length > 2 ? parts[2].Split(' ') : new string[0];
         foreach (MonoBehaviour behaviour in obj.GetComponents<MonoBehaviour>())
         {
