@@ -65,6 +65,10 @@ public abstract class SceneTest : IDisposable
         EngineHost.Reset();
         foreach (FieldInfo field in typeof(PlayfabDataStore).GetFields(BindingFlags.Static | BindingFlags.Public))
             field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+        // a new process would start with no handlers on the scripts' static events
+        foreach (Type type in typeof(UIController).Assembly.GetTypes())
+            foreach (EventInfo staticEvent in type.GetEvents(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                type.GetField(staticEvent.Name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         SceneBuilder.Build();
         EngineHost.RunFor(Host.CommandSeconds);
     }
