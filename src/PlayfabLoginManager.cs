@@ -120,6 +120,22 @@ public class PlayfabLoginManager : MonoBehaviour
         yield return new WaitUntil(() => isPlayFabNextCallSuccess || isPlayFabNextCallFailed);
     }
 
+    // makes each missing value again with its Set cloud script, then reads them all again
+    private IEnumerator RemakeMissingData(Action read, params (string value, Action set)[] data)
+    {
+        bool isDataMissing = false;
+        foreach ((string value, Action set) in data)
+        {
+            if (value == null)
+            {
+                isDataMissing = true;
+                yield return Call(set);
+            }
+        }
+        if (isDataMissing)
+            yield return Call(read);
+    }
+
     private IEnumerator LogInCoroutine()
     {
         PlayfabApiCalls api = PlayfabApiCalls.instance;
@@ -173,53 +189,16 @@ public class PlayfabLoginManager : MonoBehaviour
         yield return new WaitUntil(() => returnedCallsCounter >= loadingCallsCount);
 
         // user data that is missing is made again and read again
-        bool isUserTitleDataMissing = false;
-        if (PlayfabDataStore.profileJsonUserTitleData == null)
-        {
-            yield return Call(api.PlayFabSetProfileUserTitleDataCloudScript);
-            isUserTitleDataMissing = true;
-        }
-        if (PlayfabDataStore.playerWinningsJsonUserTitleData == null)
-        {
-            yield return Call(api.PlayFabSetPlayerWinningsUserTitleDataCloudScript);
-            isUserTitleDataMissing = true;
-        }
-        if (isUserTitleDataMissing)
-            yield return Call(() => api.PlayFabGetUserTitleData(userTitleDataKeys));
-
-        bool isPublisherDataMissing = false;
-        if (PlayfabDataStore.playBucksEarnedLastSessionUserPublisherData == null)
-        {
-            yield return Call(api.PlayFabSetPlayBucksEarnedLastSessionPublisherDataCloudScript);
-            isPublisherDataMissing = true;
-        }
-        if (PlayfabDataStore.historyJsonUserPublisherData == null)
-        {
-            yield return Call(api.PlayFabSetHistoryPublisherDataCloudScript);
-            isPublisherDataMissing = true;
-        }
-        if (PlayfabDataStore.membershipUserPublisherData == null)
-        {
-            yield return Call(api.PlayFabSetMembershipPublisherDataCloudScript);
-            isPublisherDataMissing = true;
-        }
-        if (PlayfabDataStore.lifetimePlayBucksEarnedUserPublisherData == null)
-        {
-            yield return Call(api.PlayFabSetLifeTimePlayBucksEarnedPublisherDataCloudScript);
-            isPublisherDataMissing = true;
-        }
-        if (PlayfabDataStore.lifetimePlayBucksUserPublisherData == null)
-        {
-            yield return Call(api.PlayFabSetLifeTimePlayBucksPublisherDataCloudScript);
-            isPublisherDataMissing = true;
-        }
-        if (PlayfabDataStore.multiplierTimeStampUserPublisherData == null)
-        {
-            yield return Call(api.PlayFabSetMultiplierTimeStampPublisherDataCloudScript);
-            isPublisherDataMissing = true;
-        }
-        if (isPublisherDataMissing)
-            yield return Call(() => api.PlayFabGetUserPublisherData(userPublisherDataKeys));
+        yield return RemakeMissingData(() => api.PlayFabGetUserTitleData(userTitleDataKeys),
+            (PlayfabDataStore.profileJsonUserTitleData, api.PlayFabSetProfileUserTitleDataCloudScript),
+            (PlayfabDataStore.playerWinningsJsonUserTitleData, api.PlayFabSetPlayerWinningsUserTitleDataCloudScript));
+        yield return RemakeMissingData(() => api.PlayFabGetUserPublisherData(userPublisherDataKeys),
+            (PlayfabDataStore.playBucksEarnedLastSessionUserPublisherData, api.PlayFabSetPlayBucksEarnedLastSessionPublisherDataCloudScript),
+            (PlayfabDataStore.historyJsonUserPublisherData, api.PlayFabSetHistoryPublisherDataCloudScript),
+            (PlayfabDataStore.membershipUserPublisherData, api.PlayFabSetMembershipPublisherDataCloudScript),
+            (PlayfabDataStore.lifetimePlayBucksEarnedUserPublisherData, api.PlayFabSetLifeTimePlayBucksEarnedPublisherDataCloudScript),
+            (PlayfabDataStore.lifetimePlayBucksUserPublisherData, api.PlayFabSetLifeTimePlayBucksPublisherDataCloudScript),
+            (PlayfabDataStore.multiplierTimeStampUserPublisherData, api.PlayFabSetMultiplierTimeStampPublisherDataCloudScript));
 
         // level and XP ratio from the profile and the leveling data
         JSONNode profile = JSON.Parse(PlayfabDataStore.profileJsonUserTitleData);
