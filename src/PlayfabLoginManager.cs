@@ -296,7 +296,6 @@ public class PlayfabLoginManager : MonoBehaviour
         PopUpQueueUIController.instance.OpenQueue(1f);
 
         ui.ToggleLoadingCanvas(false);
-        ui.TurnOffAllPanelsExceptGames();
         loginCoroutine = null;
     }
 
