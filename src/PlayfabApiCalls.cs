@@ -2366,6 +2366,7 @@ public class PlayfabApiCalls : MonoBehaviour
             Debug.Log(result.DisplayName);
             teststatisticUpdateList[0].Value = UnityEngine.Random.Range(1, 50);
             Debug.Log(teststatisticUpdateList[0].Value);
+            isMakingTestAccount = false;
             FirePlayFabApiCallSuccessEvent();
         },
         error =>
