@@ -275,7 +275,6 @@ public class PlayfabLoginManager : MonoBehaviour
         PopUpQueueUIController.instance.OpenQueue(1f);
 
         ui.ToggleLoadingCanvas(false);
-        ui.TurnOffAllPanelsExceptGames();
         loginCoroutine = null;
     }
 
