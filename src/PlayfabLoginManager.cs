@@ -274,7 +274,11 @@ public class PlayfabLoginManager : MonoBehaviour
 
         PopUpQueueUIController.instance.OpenQueue(1f);
 
+        // the profile and leaderboard take the avatar before their panels go off
+        yield return new WaitUntil(() => isAvatarDownloadCoroutineFinished);
+        yield return null;
         ui.ToggleLoadingCanvas(false);
+        ui.TurnOffAllPanelsExceptGames();
         loginCoroutine = null;
     }
 

@@ -145,6 +145,8 @@ public class DrawingStoreSceneTests : SceneTest
     public void ScenePartsDoTheirJobs()
     {
         StartAndLogIn();
+        Do("FooterButton#1 click");
+        Do("wait 1");
         Assert.Matches("^(29|30) FPS$", TextOf("display_Text"));
         // the avatar's ring: level 3, 28 % of the way from 2,500 to 5,000 XP
         Assert.Equal("3", TextOf("levelText"));

@@ -29,7 +29,7 @@ public class LeaderboardPopUpTests : SceneTest
         EditState(s => s.Replace("2030-01-07T00:00:00Z", new DateTime(2030, 1, 7, 13, 5, 0).ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ssZ")));
         StartAndLogIn();
         Assert.Null(Find("LeaderboardEntry(Clone)"));
-        Do("UIController FooterButtonPressed 3");
+        Do("FooterButton#4 click");
         Assert.Equal("Monday, January 7th at 1:05 PM", TextOf("timerText"));
         // five ranked players; QuietQuinn's score of 0 gets no row
         Assert.Null(Find("LeaderboardEntry(Clone)#6"));
@@ -48,7 +48,7 @@ public class LeaderboardPopUpTests : SceneTest
         // once built, the panel closes with the footer and a second open builds no more rows
         Do("UIController FooterButtonPressed 4");
         Assert.Null(Find("leaderboardPanel"));
-        Do("UIController FooterButtonPressed 3");
+        Do("FooterButton#4 click");
         Assert.NotNull(Find("LeaderboardEntry(Clone)#5"));
         Assert.Null(Find("LeaderboardEntry(Clone)#6"));
     }
