@@ -127,6 +127,8 @@ public class LeaderboardPopUpTests : SceneTest
         Do("wait 3");
         Assert.NotNull(Find("LoadingCanvas"));
         Assert.NotNull(Find("MaintenancePopUp"));
+        // the login stops: nothing more is loaded
+        Assert.Null(PlayfabDataStore.gamesListJson);
         Do("MaintenancePopUp OkayButtonPress");
         Assert.True(EngineHost.QuitRequested);
     }
@@ -140,6 +142,7 @@ public class LeaderboardPopUpTests : SceneTest
         Do("UIController TOSAcceptButtonPress");
         Do("wait 3");
         Assert.NotNull(Find("LoadingCanvas"));
+        Assert.Null(PlayfabDataStore.gamesListJson);
         Assert.Equal("UPDATE AVAILABLE", TextIn("VersionPopUp", "popUpHeaderText"));
         Assert.Contains("You are on PlayBucks v0.9.0", TextIn("VersionPopUp", "popUpBodyText"));
         Assert.Contains("update to PlayBucks v1.0.0", TextIn("VersionPopUp", "popUpBodyText"));

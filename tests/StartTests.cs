@@ -55,25 +55,6 @@ public class StartTests : SceneTest
         Assert.Equal("SKY DASH", TextOf("gameTitleText"));
     }
 
-    [Theory]
-    [InlineData("offline", "MaintenancePopUp")]
-    [InlineData("version", "VersionPopUp")]
-    public void LoginStopsWithItsPopUpWhenOfflineOrOnAnotherVersion(string cause, string popUp)
-    {
-        if (cause == "offline")
-            EditState(s => s.Replace("\"PlayBucksOffline\": \"false\"", "\"PlayBucksOffline\": \"true\""));
-        else
-            Environment.SetEnvironmentVariable("HUB_APP_VERSION", "2.0.0");
-        Start();
-        Do("TOS ToggleButtonPress");
-        Do("UIController TOSAcceptButtonPress");
-        Do("wait 5");
-        Assert.NotNull(Find(popUp));
-        Assert.NotNull(Find("LoadingCanvas"));
-        Assert.Null(PlayfabDataStore.gamesListJson);
-        Assert.Null(Find("GameBox(Clone)"));
-    }
-
     // the player's Profile is missing, so SetProfileUserTitleData runs; the state then loses the logged-in
     // player's id, so the cloud script is refused and the login restarts, logging in again
     [Fact]
