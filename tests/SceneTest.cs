@@ -29,10 +29,15 @@ public abstract class SceneTest : IDisposable
     // a web server on this machine: every GET answers a 4x3 PNG, every POST is kept
     private void StartWebServer()
     {
-        int port = 20000 + new System.Random().Next(20000);
-        listener = new HttpListener();
-        listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-        listener.Start();
+        // a free port below the machine's range for outgoing connections
+        int port;
+        while (true)
+        {
+            port = 10000 + new System.Random().Next(20000);
+            listener = new HttpListener();
+            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            try { listener.Start(); break; } catch (HttpListenerException) { }
+        }
         Environment.SetEnvironmentVariable("HUB_HTTP_BASE", "http://127.0.0.1:" + port);
         new Thread(() =>
         {
