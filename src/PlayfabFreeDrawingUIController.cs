@@ -59,10 +59,4 @@ public class PlayfabFreeDrawingUIController : MonoBehaviour
         PopUpQueueController.instance.CreateFreeDrawingPopUp();
         PopUpQueueUIController.instance.OpenQueue(1f);
     }
-
-    // An enter button, each with its ticket amount.
-    public void EnterButtonPress(int ticketAmount)
-    {
-        RaffleTicketConfirmUIController.instance.OpenConfirmation(ticketAmount);
-    }
 }

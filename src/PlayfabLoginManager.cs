@@ -144,10 +144,7 @@ public class PlayfabLoginManager : MonoBehaviour
         yield return new WaitUntil(() => PlayfabDataStore.advertisingID != null);
         yield return Call(() => api.PlayFabLoginWithAndroidDevice(true));
         if (isPlayFabNextCallFailed)
-        {
-            MessageManager.instance.ShowMessage("CONNECTION ERROR", "We could not log you in. Please try again later.", false);
             yield break;
-        }
 
         // each stops the login with its pop-up
         yield return Call(api.PlayFabCheckIfPlayBucksOffline);

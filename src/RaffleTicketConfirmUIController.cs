@@ -25,10 +25,11 @@ public class RaffleTicketConfirmUIController : MonoBehaviour
         this.ticketAmount = ticketAmount;
 
         confirmationText.text = "Enter " + ticketAmount.ToString("n0") + (ticketAmount == 1 ? " ticket" : " tickets") + " in the free drawing?";
+        yesButton.interactable = true;
         confirmationPanel.SetActive(true);
     }
 
-    // The yes button stays off until the server's answer (PlayfabApiCalls calls ReactivateButton).
+    // The yes button stays off until the server's answer (PlayfabApiCalls calls ReactivateButton) or the next confirmation.
     public void YesButtonPress()
     {
         yesButton.interactable = false;

@@ -37,10 +37,15 @@ public class DrawingStoreSceneTests : SceneTest
         Assert.Equal("Tuesday, January 1st at 8:30 PM", TextOf("nextDrawingText"));
         Assert.Equal("Mia R.", TextOf("yesterdayWinnerText"));
 
-        Do("FreeDrawing EnterButtonPress 4");
-        Assert.Equal("Enter 4 tickets in the free drawing?", TextOf("confirmationText"));
+        // 0 tickets are not sent, and the next confirmation can still be answered
+        Do("RaffleTicketConfirmUIController OpenConfirmation 0");
+        Do("RaffleTicketConfirmUIController YesButtonPress");
+        Assert.False(Find("yesButton").GetComponent<Button>().interactable);
+        Do("RaffleTicketConfirmUIController OpenConfirmation 7");
+        Assert.Equal("Enter 7 tickets in the free drawing?", TextOf("confirmationText"));
         Button yes = Find("yesButton").GetComponent<Button>();
-        RaffleTicketConfirmUIController.instance.YesButtonPress();
+        Assert.True(yes.interactable);
+        Assert.Contains("\"FunctionParameter\":{\"amount\":7,", Log(() => RaffleTicketConfirmUIController.instance.YesButtonPress()));
         Assert.False(yes.interactable);
         Do("wait 0.5");
         Assert.True(yes.interactable);
@@ -49,7 +54,7 @@ public class DrawingStoreSceneTests : SceneTest
         Assert.Equal("12,400", TextOf("playBucksBalanceText"));
         Assert.Equal("4", TextOf("ticketsEnteredText"));
         Assert.Equal("12,400", TextOf("playBucksAmountHeaderText"));
-        Do("FreeDrawing EnterButtonPress 1");
+        Do("RaffleTicketConfirmUIController OpenConfirmation 1");
         Assert.Equal("Enter 1 ticket in the free drawing?", TextOf("confirmationText"));
         Do("RaffleTicketConfirmUIController NoButtonPress");
         Assert.Null(Find("confirmationPanel"));

@@ -92,6 +92,7 @@ public class ProfileTests : SceneTest
         Do("ProfileEntryBox(Clone)#4 BoxButtonPress");
         Do("wait 1");
         Assert.Equal("LINK GOOGLE PLAY LINKED", Row(4));
+        Assert.Equal("EMAIL +1,000 +1,000", Row(1));
         Assert.Single(Player()["googleIds"].AsArray());
     }
 
@@ -101,6 +102,10 @@ public class ProfileTests : SceneTest
         StartAndLogIn();
         SocialShareManager.instance.LastSharedText = null;
         Do("UIController CallFooterButtonPressEvent 0");
+        // the referral opens right after another entry has closed
+        Do("ProfileEntryBox(Clone)#3 BoxButtonPress");
+        Do("key Escape");
+        Do("wait 1");
         Do("ProfileEntryBox(Clone)#5 BoxButtonPress");
         Assert.Equal("YOUR REFERRAL CODE 5A1E-0C0D-E000-0001", TextIn("InfoEntryPanel", "entryNameText") + " " + TextIn("InfoEntryPanel", "userEntryText"));
 
@@ -112,6 +117,8 @@ public class ProfileTests : SceneTest
         Do("InfoEntryPanel ConfirmButtonPress");
         Assert.Contains("Code:\n5A1E-0C0D-E000-0001\n", SocialShareManager.instance.LastSharedText);
         Assert.False(EntryAnimator().GetBool("isOpeningReferralPanel"));
+        Do("wait 1");
+        Assert.Null(Find("InfoEntryPanel"));
 
         Do("ReferralEntry OpenMessage");
         Do("ReferralEntry StartKeyboardInput");
@@ -143,6 +150,9 @@ public class ProfileTests : SceneTest
         EditPlayer(player => player["email"] = "ann@example.com");
         StartAndLogIn();
         Do("UIController CallFooterButtonPressEvent 0");
+        Do("ProfileEntryBox(Clone)#1 BoxButtonPress");
+        Do("key Escape");
+        Do("wait 1");
         Do("ProfileEntryBox(Clone)#6 BoxButtonPress");
         Do("ContactUsPanel StartKeyboardInput False");
         Do("type Lost my balance");
@@ -152,6 +162,7 @@ public class ProfileTests : SceneTest
         Assert.Equal("entry.playfabID=5A1E0C0DE0000001&entry.contactType=Account%20Issue&entry.contactDetails=Lost%20my%20balance&entry.email=ann%40example.com", Assert.Single(posted));
         Assert.Equal("CONTACT FORM SENT", Message());
         Assert.False(EntryAnimator().GetBool("isOpeningContactPanel"));
+        Assert.Null(Find("ContactUsPanel"));
     }
 
     [Theory]

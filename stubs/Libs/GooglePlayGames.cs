@@ -30,14 +30,12 @@ namespace UnityEngine.SocialPlatforms
         void Authenticate(Action<bool> callback);
         bool authenticated { get; }
         string userName { get; }
-        string id { get; }
     }
 
     internal class LocalUser : ILocalUser
     {
         public bool authenticated { get; private set; }
         public string userName { get; private set; } = "";
-        public string id { get { return userName; } }
 
         // Signs in the user named by HUB_GOOGLE_USER and answers on a later frame.
         public void Authenticate(Action<bool> callback)

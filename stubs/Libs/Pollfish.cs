@@ -32,13 +32,11 @@ public static class Pollfish
     }
 
     public static bool IsInitialized { get; private set; }
-    public static string ApiKey { get; private set; }
     public static PollfishParams Params { get; private set; }
     public static bool IsShown { get; private set; }
 
     public static void PollfishInitFunction(string apiKey, PollfishParams pollfishParams)
     {
-        ApiKey = apiKey;
         Params = pollfishParams;
         IsInitialized = true;
         Debug.Log("Pollfish: initialized with key " + apiKey + " (" + pollfishParams + ")");

@@ -102,16 +102,9 @@ namespace SimpleJSON
         }
 
         public static implicit operator JSONNode(string s) { return s == null ? (JSONNode)new JSONNull() : new JSONString(s); }
-        public static implicit operator JSONNode(int n) { return new JSONValue(n.ToString(CultureInfo.InvariantCulture)); }
-        public static implicit operator JSONNode(float n) { return new JSONValue(n.ToString("R", CultureInfo.InvariantCulture)); }
-        public static implicit operator JSONNode(double n) { return new JSONValue(n.ToString("R", CultureInfo.InvariantCulture)); }
-        public static implicit operator JSONNode(bool b) { return new JSONValue(b ? "true" : "false"); }
 
         public static implicit operator string(JSONNode d) { return d is null ? null : d.Value; }
         public static implicit operator int(JSONNode d) { return d is null ? 0 : d.AsInt; }
-        public static implicit operator float(JSONNode d) { return d is null ? 0 : d.AsFloat; }
-        public static implicit operator double(JSONNode d) { return d is null ? 0 : d.AsDouble; }
-        public static implicit operator bool(JSONNode d) { return d is null ? false : d.AsBool; }
 
         // A missing node or JSON null equals null; against a string the node's text value is compared.
         public static bool operator ==(JSONNode a, object b)

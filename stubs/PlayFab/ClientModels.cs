@@ -140,11 +140,8 @@ namespace PlayFab.ClientModels
     {
         public string PlayFabId { get; set; }
         public UserTitleInfo TitleInfo { get; set; }
-        public UserPrivateAccountInfo PrivateInfo { get; set; }
         public UserCustomIdInfo CustomIdInfo { get; set; }
         public UserAndroidDeviceInfo AndroidDeviceInfo { get; set; }
-        public UserIosDeviceInfo IosDeviceInfo { get; set; }
-        public UserGameCenterInfo GameCenterInfo { get; set; }
         public UserGoogleInfo GoogleInfo { get; set; }
     }
 
@@ -152,11 +149,6 @@ namespace PlayFab.ClientModels
     {
         public string DisplayName { get; set; }
         public string AvatarUrl { get; set; }
-    }
-
-    public class UserPrivateAccountInfo
-    {
-        public string Email { get; set; }
     }
 
     public class UserCustomIdInfo
@@ -171,18 +163,15 @@ namespace PlayFab.ClientModels
 
     public class UserIosDeviceInfo
     {
-        public string IosDeviceId { get; set; }
     }
 
     public class UserGameCenterInfo
     {
-        public string GameCenterId { get; set; }
     }
 
     public class UserGoogleInfo
     {
         public string GoogleId { get; set; }
-        public string GoogleName { get; set; }
     }
 
     public class UpdateUserTitleDisplayNameRequest
@@ -328,7 +317,6 @@ namespace PlayFab.ClientModels
 
     public class TitleNewsItem
     {
-        public string NewsId { get; set; }
         public DateTime Timestamp { get; set; }
         public string Title { get; set; }
         public string Body { get; set; }
@@ -346,7 +334,6 @@ namespace PlayFab.ClientModels
     public class CatalogItem
     {
         public string ItemId { get; set; }
-        public string ItemClass { get; set; }
         public string DisplayName { get; set; }
         public string Description { get; set; }
     }

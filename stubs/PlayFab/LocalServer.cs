@@ -171,19 +171,14 @@ namespace PlayFab
             UserAccountInfo info = new UserAccountInfo
             {
                 PlayFabId = (string)p["playFabId"],
-                TitleInfo = new UserTitleInfo { DisplayName = (string)p["displayName"], AvatarUrl = (string)p["avatarUrl"] },
-                PrivateInfo = new UserPrivateAccountInfo { Email = (string)p["email"] }
+                TitleInfo = new UserTitleInfo { DisplayName = (string)p["displayName"], AvatarUrl = (string)p["avatarUrl"] }
             };
             if (First(p, "customIds") != null)
                 info.CustomIdInfo = new UserCustomIdInfo { CustomId = First(p, "customIds") };
             if (First(p, "androidDeviceIds") != null)
                 info.AndroidDeviceInfo = new UserAndroidDeviceInfo { AndroidDeviceId = First(p, "androidDeviceIds") };
-            if (First(p, "iosDeviceIds") != null)
-                info.IosDeviceInfo = new UserIosDeviceInfo { IosDeviceId = First(p, "iosDeviceIds") };
-            if (First(p, "gameCenterIds") != null)
-                info.GameCenterInfo = new UserGameCenterInfo { GameCenterId = First(p, "gameCenterIds") };
             if (First(p, "googleIds") != null)
-                info.GoogleInfo = new UserGoogleInfo { GoogleId = First(p, "googleIds"), GoogleName = First(p, "googleIds") };
+                info.GoogleInfo = new UserGoogleInfo { GoogleId = First(p, "googleIds") };
             return info;
         }
 

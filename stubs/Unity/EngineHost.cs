@@ -163,11 +163,6 @@ namespace UnityEngine
             Broadcast("OnApplicationPause", paused);
         }
 
-        public static void Focus(bool focused)
-        {
-            Broadcast("OnApplicationFocus", focused);
-        }
-
         public static void Quit()
         {
             Broadcast("OnApplicationQuit");

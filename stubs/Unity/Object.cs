@@ -36,17 +36,7 @@ namespace UnityEngine
             return name + " (" + GetType().FullName + ")";
         }
 
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return EngineHost.Clone(original, null);
-        }
-
         public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return EngineHost.Clone(original, parent);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
         {
             return EngineHost.Clone(original, parent);
         }
@@ -54,10 +44,6 @@ namespace UnityEngine
         public static void Destroy(Object obj, float t = 0f)
         {
             EngineHost.Destroy(obj, t);
-        }
-
-        public static void DontDestroyOnLoad(Object target)
-        {
         }
 
         public static T FindObjectOfType<T>() where T : Object
@@ -129,11 +115,6 @@ namespace UnityEngine
             return components.OfType<T>().ToArray();
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            return GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-        }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             List<T> found = new List<T>();
@@ -173,11 +154,6 @@ namespace UnityEngine
         public T[] GetComponents<T>()
         {
             return owner.GetComponents<T>();
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            return owner.GetComponentInChildren<T>(includeInactive);
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -304,13 +280,6 @@ namespace UnityEngine
                 routine.done = true;
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in EngineHost.coroutines)
-                if (c.owner == this && c.root == routine)
-                    c.done = true;
-        }
-
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in EngineHost.coroutines)
@@ -370,10 +339,6 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
     public sealed class WaitUntil : CustomYieldInstruction
     {
         readonly Func<bool> predicate;
@@ -384,18 +349,6 @@ namespace UnityEngine
         }
 
         public override bool keepWaiting => !predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            this.predicate = predicate;
-        }
-
-        public override bool keepWaiting => predicate();
     }
 
     public sealed class Coroutine : YieldInstruction

@@ -35,7 +35,6 @@ namespace UnityEngine.Purchasing
     {
         ProductCollection products { get; }
         void InitiatePurchase(Product product);
-        void InitiatePurchase(string productId);
     }
 
     public class ProductDefinition
@@ -48,7 +47,6 @@ namespace UnityEngine.Purchasing
     {
         public string isoCurrencyCode { get; internal set; } = "USD";
         public decimal localizedPrice { get; internal set; } = 0.99m;
-        public string localizedPriceString { get; internal set; } = "$0.99";
     }
 
     public class Product
@@ -56,7 +54,6 @@ namespace UnityEngine.Purchasing
         public ProductDefinition definition { get; internal set; }
         public ProductMetadata metadata { get; } = new ProductMetadata();
         public string receipt { get; internal set; }
-        public bool hasReceipt => receipt != null;
         public bool availableToPurchase => true;
     }
 
@@ -135,11 +132,6 @@ namespace UnityEngine.Purchasing
         }
 
         public ProductCollection products { get; }
-
-        public void InitiatePurchase(string productId)
-        {
-            InitiatePurchase(products.WithID(productId));
-        }
 
         public void InitiatePurchase(Product product)
         {

@@ -8,8 +8,6 @@ namespace UnityEngine
 {
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
-    public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
-
     public enum KeyCode { None = 0, Backspace = 8, Return = 13, Escape = 27, Space = 32 }
 
     public enum TouchScreenKeyboardType { Default, ASCIICapable, NumbersAndPunctuation, URL, NumberPad, PhonePad, NamePhonePad, EmailAddress }
@@ -19,9 +17,6 @@ namespace UnityEngine
         public static float time => (float)EngineHost.time;
         public static float deltaTime => EngineHost.FrameStep * timeScale;
         public static float unscaledDeltaTime => EngineHost.FrameStep;
-        public static float fixedDeltaTime => EngineHost.FrameStep;
-        public static float realtimeSinceStartup => (float)EngineHost.realtime;
-        public static int frameCount => EngineHost.FrameCount;
         public static float timeScale { get; set; } = 1f;
     }
 
@@ -41,7 +36,6 @@ namespace UnityEngine
 
         public static string version => EngineHost.Setting("HUB_APP_VERSION", "1.0.0");
         public static NetworkReachability internetReachability => EngineHost.Setting("HUB_OFFLINE", "") == "1" ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
-        public static RuntimePlatform platform => RuntimePlatform.Android;
         public static int targetFrameRate { get; set; } = -1;
 
         public static void Quit()
@@ -86,7 +80,6 @@ namespace UnityEngine
         public static void Log(object message) => Console.Out.WriteLine(Text(message));
         public static void LogWarning(object message) => Console.Out.WriteLine("Warning: " + Text(message));
         public static void LogError(object message) => Console.Out.WriteLine("Error: " + Text(message));
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
         public static void LogException(Exception exception) => Console.Out.WriteLine("Exception: " + exception);
 
         static string Text(object message) => message == null ? "Null" : message.ToString();
@@ -139,18 +132,6 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue = 0f) => Prefs.TryGetValue(key, out object v) && (v is float || v is int) ? Convert.ToSingle(v) : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Prefs.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
         public static bool HasKey(string key) => Prefs.ContainsKey(key);
-
-        public static void DeleteKey(string key)
-        {
-            Prefs.Remove(key);
-            Save();
-        }
-
-        public static void DeleteAll()
-        {
-            Prefs.Clear();
-            Save();
-        }
     }
 
     public class TouchScreenKeyboard
@@ -202,20 +183,14 @@ namespace UnityEngine
         public Color color { get; set; } = Color.white;
     }
 
-    public class Collider2D : Behaviour
-    {
-    }
-
     public class Collision2D
     {
         public Collision2D(GameObject other)
         {
             gameObject = other;
-            collider = other.GetComponent<Collider2D>();
         }
 
         public GameObject gameObject { get; }
-        public Collider2D collider { get; }
         public Transform transform => gameObject.transform;
     }
 
@@ -271,11 +246,10 @@ namespace UnityEngine
     public class Sprite : Object
     {
         public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
         {
-            return new Sprite { texture = texture, rect = rect };
+            return new Sprite { texture = texture };
         }
     }
 
@@ -297,11 +271,6 @@ namespace UnityEngine
         {
             parameters[name] = true;
             Fire(name, true);
-        }
-
-        public void ResetTrigger(string name)
-        {
-            parameters.Remove(name);
         }
 
         public void SetBool(string name, bool value)

@@ -10,16 +10,14 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         static readonly HttpClient client = new HttpClient();
         readonly Task task;
 
-        public string url { get; }
         public byte[] bytes { get; private set; } = new byte[0];
         public string error { get; private set; }
         public bool isDone => task.IsCompleted;
-        public string text => Encoding.UTF8.GetString(bytes);
         public int size => bytes.Length;
         public override bool keepWaiting => !isDone;
 
@@ -37,13 +35,8 @@ namespace UnityEngine
         {
         }
 
-        public WWW(string url, WWWForm form) : this(url, form.data)
-        {
-        }
-
         public WWW(string url, byte[] postData)
         {
-            this.url = url;
             task = Fetch(url, postData);
             EngineHost.requests.Add(this);
         }
@@ -83,10 +76,6 @@ namespace UnityEngine
         {
             task.Wait();
         }
-
-        public void Dispose()
-        {
-        }
     }
 
     public class WWWForm
@@ -96,11 +85,6 @@ namespace UnityEngine
         public void AddField(string fieldName, string value)
         {
             fields.Add(new KeyValuePair<string, string>(fieldName, value));
-        }
-
-        public void AddField(string fieldName, int i)
-        {
-            AddField(fieldName, i.ToString());
         }
 
         public byte[] data => Encoding.UTF8.GetBytes(string.Join("&", fields.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value))));
