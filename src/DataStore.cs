@@ -37,10 +37,23 @@ public class DataStore
             BinaryFormatter bf = new BinaryFormatter();
             FileStream file = File.Open(Application.persistentDataPath + saveFilePath, FileMode.Open);
 
-            PlayerData playerData = (PlayerData)bf.Deserialize(file);
-            file.Close();
+            try
+            {
+                PlayerData playerData = (PlayerData)bf.Deserialize(file);
 
-            PlayerDataStore.GamesData = playerData.GamesData;
+                PlayerDataStore.GamesData = playerData.GamesData;
+            }
+            catch (System.Exception e)
+            {
+                // a corrupt file, or one of an older format, starts an empty store
+                Debug.Log("DATA STORE FILE NOT READ: " + e.Message);
+
+                PlayerDataStore.GamesData = new Dictionary<string, GameData>();
+            }
+            finally
+            {
+                file.Close();
+            }
         }
         else
         {
@@ -50,6 +63,7 @@ public class DataStore
         }
 
         Debug.Log("FINISHED LOADING");
+        OnLoadFinished?.Invoke();
     }
 
     /// <summary>

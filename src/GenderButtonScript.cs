@@ -8,22 +8,22 @@ public class GenderButtonScript : MonoBehaviour
     [SerializeField] private Color selectedColor;
 
     /// <summary>
-    /// Selected state uses a white pill and white text.
+    /// Selected state uses a white pill and text tinted with selectedColor.
     /// </summary>
     public void SetSelected()
     {
-        // Sets background Image's color and text color to white
+        // Sets background Image's color to white, text to selectedColor
         pillImage.color = Color.white;
-        genderText.color = Color.white;
+        genderText.color = selectedColor;
     }
 
     /// <summary>
-    /// Unselected hides the pill and tints the text with selectedColor.
+    /// Unselected hides the pill and shows white text.
     /// </summary>
     public void NotSelected()
     {
-        // Clears background Image's color, text to selectedColor
+        // Clears background Image's color, text to white
         pillImage.color = Color.clear;
-        genderText.color = selectedColor;
+        genderText.color = Color.white;
     }
 }

@@ -49,6 +49,7 @@ public class GoogleFormSubmittalController : MonoBehaviour
 
         // Waits until the request finishes before invoking callBack.
         yield return www;
+        www.Dispose();
 
         callBack?.Invoke(0);
     }

@@ -28,6 +28,7 @@ public class HistoryBoxUIController : BaseBoxUIController
     public override void SetUpUI()
     {
         historyNameText.text = HistoryBoxScript.Name;
+        dateText.text = DateTimeFormatter.GetMonth(HistoryBoxScript.Date.Month).ToUpper() + " " + HistoryBoxScript.Date.Day;
         // Positive amounts get a plus sign, so 1500 shows "+1,500"; zero shows "0" and negatives
         // keep their minus, such as "-200".
         playBucksAmountText.text = HistoryBoxScript.PlayBucksAmount > 0 ? "+" + HistoryBoxScript.PlayBucksAmount.ToString("n0") : HistoryBoxScript.PlayBucksAmount.ToString("n0");

@@ -88,6 +88,7 @@ public class PlayfabApiCalls : MonoBehaviour
        {
             Debug.Log(error.ErrorMessage);
             Debug.Log(error.ErrorDetails);
+            FirePlayFabApiCallFailEvent();
        }
        ); 
     }
@@ -306,6 +307,10 @@ public class PlayfabApiCalls : MonoBehaviour
             });
 
         }
+        else
+        {
+            FirePlayFabApiCallFailEvent();
+        }
     }
 
     public void PlayFabLinkGameCenter(bool forceLink)
@@ -329,6 +334,10 @@ public class PlayfabApiCalls : MonoBehaviour
                 FirePlayFabApiCallFailEvent();
             });
 
+        }
+        else
+        {
+            FirePlayFabApiCallFailEvent();
         }
     }
 
@@ -530,7 +539,6 @@ public class PlayfabApiCalls : MonoBehaviour
         {
             Debug.Log(error.ErrorMessage);
             Debug.Log(error.ErrorDetails);
-            FirePlayFabApiCallSuccessEvent();
             FirePlayFabApiCallFailEvent();
         }
         );
@@ -553,7 +561,7 @@ public class PlayfabApiCalls : MonoBehaviour
         {
             if (statisticName == freeDrawingStatisticName)
             {
-                if (result != null)
+                if (result != null && result.Leaderboard.Count > 0)
                 {
                     PlayfabDataStore.numberTicketsEntered = result.Leaderboard[0].StatValue;
                     PlayfabDataStore.nextFreeDrawingResetDateTime = result.NextReset;
@@ -566,7 +574,7 @@ public class PlayfabApiCalls : MonoBehaviour
             }
             else if (statisticName == playBucksStatisticName)
             {
-                if (result != null)
+                if (result != null && result.Leaderboard.Count > 0)
                 {
                     PlayfabDataStore.playerLeaderboardEntry = result.Leaderboard[0];
                     PlayfabDataStore.playfabReturnedAvatarURL = PlayfabDataStore.playerLeaderboardEntry.Profile.AvatarUrl;
@@ -802,6 +810,7 @@ public class PlayfabApiCalls : MonoBehaviour
         {
             Debug.Log(error.ErrorMessage);
             Debug.Log(error.ErrorDetails);
+            FirePlayFabApiCallFailEvent();
         });
     }
 
@@ -1218,8 +1227,11 @@ public class PlayfabApiCalls : MonoBehaviour
         },
         result =>
         {
-            PlayfabDataStore.newsTitle = result.News[0].Title;
-            PlayfabDataStore.newsBody = result.News[0].Body;
+            if (result.News.Count > 0)
+            {
+                PlayfabDataStore.newsTitle = result.News[0].Title;
+                PlayfabDataStore.newsBody = result.News[0].Body;
+            }
             foreach(TitleNewsItem tni in result.News)
             {
                 Debug.Log("NEWS TIMESTAMP: " + tni.Timestamp);
@@ -1535,7 +1547,7 @@ public class PlayfabApiCalls : MonoBehaviour
         result =>
         {
             OutputLog(result);
-            if((bool)result.FunctionResult)
+            if(result.FunctionResult != null && (bool)result.FunctionResult)
             {
                 PlayfabFreeDrawingUIController.instance.ClaimReward();
             }
@@ -1835,7 +1847,7 @@ public class PlayfabApiCalls : MonoBehaviour
         result =>
         {
             OutputLog(result);
-            PlayfabDataStore.hasUserRatedApp = (bool)result.FunctionResult;
+            PlayfabDataStore.hasUserRatedApp = result.FunctionResult != null && (bool)result.FunctionResult;
             FirePlayFabApiCallSuccessEvent();
         },
         error =>
@@ -1956,6 +1968,7 @@ public class PlayfabApiCalls : MonoBehaviour
 
                 if ((int)jsonResult["playBucksToAdd"].AsFloat == 0)
                 {
+                    FirePlayFabApiCallSuccessEvent();
                     return;
                 }
                 PlayBucksUIController.instance.ToggleObjectiveComplete("PLAYBUCKS", (int)jsonResult["playBucksToAdd"].AsFloat);
@@ -2021,6 +2034,7 @@ public class PlayfabApiCalls : MonoBehaviour
 
                 if ((int)jsonResult["playBucksToAdd"].AsFloat == 0)
                 {
+                    FirePlayFabApiCallSuccessEvent();
                     return;
                 }
                 PlayBucksUIController.instance.ToggleObjectiveComplete("PLAYBUCKS", (int)jsonResult["playBucksToAdd"].AsFloat);
@@ -2233,6 +2247,8 @@ public class PlayfabApiCalls : MonoBehaviour
             }
 
             Debug.LogError(string.Format("{0}\n {1}\n {2}\n", errorStr, errorStr2, errorDetails));
+            MessageManager.instance.CloseMessage();
+            FirePlayFabApiCallFailEvent();
         });
     }
 

@@ -111,6 +111,7 @@ public class PlayfabLeaderBoardUIController : MonoBehaviour
 
     IEnumerator SetUpLeaderBoardUICoroutine(List<PlayerLeaderboardEntry> entries)
     {
+        canTurnOffPanel = false;
         // Must run before any row is created, because each row pulls the payout object while it is
         // being set up.
         ParseLeaderboardJSONS();

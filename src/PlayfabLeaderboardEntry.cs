@@ -122,6 +122,9 @@ public class PlayfabLeaderboardEntry : MonoBehaviour
             top3Laurel.SetActive(false);
             entryPlacementText.text = "-";
             entryPlacementText.color = nonTop3TextColor;
+
+            leaderboardPayoutText.text = "0";
+            payoutExpansionText.text = "0";
             return;
         }
 
@@ -247,12 +250,15 @@ public class PlayfabLeaderboardEntry : MonoBehaviour
             // A zero-size response counts as a failed download, so the default avatar stays.
             if (www.size > 0)
             {
-                Rect rectTransform = new Rect(0, 0, www.texture.width, www.texture.height);
+                // each read of www.texture makes a new texture, so it is read once
+                Texture2D avatarTexture = www.texture;
+                Rect rectTransform = new Rect(0, 0, avatarTexture.width, avatarTexture.height);
 
                 //convert the image from the url to a sprite
-                avatarImage = Sprite.Create(www.texture, rectTransform, new Vector2(0.5f, 0.5f), 300);
+                avatarImage = Sprite.Create(avatarTexture, rectTransform, new Vector2(0.5f, 0.5f), 300);
                 entryAvatarImage.sprite = avatarImage;
             }
+            www.Dispose();
         }
     }
 }

@@ -29,9 +29,15 @@ public class ProfileEntryPanelUIController : MonoBehaviour
 
     public void OnEnable()
     {
-        // Added on every enable. The handler removes itself after its first call, so one profile
-        // update is handled per enable.
+        // Added once however often the panel opens. The handler removes itself after its first call,
+        // and OnDestroy removes it from a panel that is gone.
+        PlayfabApiCalls.OnProfileDataUpate -= OnProfileDataUpdateEventHandler;
         PlayfabApiCalls.OnProfileDataUpate += OnProfileDataUpdateEventHandler;
+    }
+
+    public void OnDestroy()
+    {
+        PlayfabApiCalls.OnProfileDataUpate -= OnProfileDataUpdateEventHandler;
     }
 
     // Use this for initialization

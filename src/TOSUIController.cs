@@ -18,7 +18,9 @@ public class TOSUIController : MonoBehaviour
     void OnEnable()
     {
 
-        // Each time the panel opens, the accept button is locked again until the box is ticked.
+        // Each time the panel opens, the box is unticked and the accept button is locked again
+        // until the box is ticked.
+        toggleButton.isOn = false;
         tappedToggleOn = false;
         yesButton.interactable = false;
     }

@@ -482,11 +482,13 @@ public class UIController : MonoBehaviour {
         multiplierGlow.SetActive(now < endTimestamp);
         TimeSpan dateDifference = endTimestamp - now;
         
-        // Only a future end time arms the countdown. A past or current timestamp leaves the 1X or
-        // membership image shown and writes a zero text instead.
+        // Only a future end time arms the countdown, starting it again if it has ended. A past or
+        // current timestamp leaves the 1X or membership image shown and writes a zero text instead.
         if (dateDifference.TotalSeconds > 0d) {
             timerAmount = (float)dateDifference.TotalSeconds;
             isTimerReady = true;
+            StopCoroutine(multiplierCountdownCoroutine);
+            multiplierCountdownCoroutine = StartCoroutine(FormatTimer());
         }
         else {
             // end the timer

@@ -174,10 +174,10 @@ public class DrawingStoreSceneTests : SceneTest
         Do("UIController ToggleGenderButtonsPanel True");
         Do("MALE SetSelected");
         Assert.Equal(Color.white, Find("MALE").transform.Find("pillImage").GetComponent<Image>().color);
-        Assert.Equal(Color.white, TextColour("MALE"));
+        Assert.Equal(new Color(1f, 0.6f, 0f), TextColour("MALE"));
         Do("MALE NotSelected");
         Assert.Equal(Color.clear, Find("MALE").transform.Find("pillImage").GetComponent<Image>().color);
-        Assert.Equal(new Color(1f, 0.6f, 0f), TextColour("MALE"));
+        Assert.Equal(Color.white, TextColour("MALE"));
 
         // a tablet's screen matches the canvas to its height
         Environment.SetEnvironmentVariable("HUB_SCREEN", "1536x2048");
@@ -223,9 +223,15 @@ public class DrawingStoreSceneTests : SceneTest
             (() => api.PlayFabCheckPlayerWinningsTitleData(), true, () => !PlayfabDataStore.isPlayerWinningsDataMissing),
             (() => { PlayfabDataStore.historyJsonUserPublisherData = null; api.PlayFabGetHistoryData(); }, true, () => PlayfabDataStore.historyJsonUserPublisherData.Contains("Gift Card $5")),
             (() => api.PlayFabCheckIfRatedApp(), true, () => !PlayfabDataStore.hasUserRatedApp),
+            // a cloud script that answers no value
+            (() => { EditState(s => s.Replace("\"CheckIfRatedApp\": false,", "")); api.PlayFabCheckIfRatedApp(); }, true, () => !PlayfabDataStore.hasUserRatedApp),
+            (() => { EditState(s => s.Replace("\"CheckFreeDrawingWinValue\": false,", "")); api.PlayFabCheckFreeDrawingWinValueAppsFlyerCloudScript(); }, true, () => true),
             (() => api.PlayFabCheckPlayBucksMembershipStatusCloudScript(), true, () => !PlayfabDataStore.isPlayBucksMember),
             (() => api.PlayFabUpdatePlayBucksSurveyCompleted(100), true, () => true),
             (() => { PlayfabDataStore.newsTitle = null; api.InvokeMethods(new List<string> { "PlayFabGetTitleNews" }); }, true, () => PlayfabDataStore.newsTitle == "DOUBLE PLAYBUCKS WEEKEND"),
+            // no game center id yet
+            (() => { PlayfabDataStore.gameCenterID = null; api.PlayFabLoginWithGameCenter(false); }, false, () => PlayfabDataStore.playFabID == id),
+            (() => api.PlayFabLinkGameCenter(false), false, () => true),
         };
         for (int i = 0; i < table.Length; i++)
         {

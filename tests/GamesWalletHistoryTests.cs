@@ -75,6 +75,7 @@ public class GamesWalletHistoryTests : SceneTest
         Do("UIController CallFooterButtonPressEvent 4");
         Assert.Equal("JUNE 9|Level 3 Reached +500|Sky Dash +350|JUNE 7|Free Drawing Tickets -300|Gift Card $5 -5,000|"
             + "JUNE 5|Block Party +600|JUNE 3|Surveys +200|Sky Dash +450", History());
+        Assert.Equal("JUNE 9", Find("HistoryBox(Clone)").GetComponent<HistoryBoxUIController>().dateText.text);
     }
 
     // the window ends at the last entry's date and starts seven days before it, that day included

@@ -47,6 +47,11 @@ public class HeaderFooterGamesTests : SceneTest
         Assert.NotNull(Find("multiplier1XImage"));
         Assert.Null(Find("multipliertwoXImage"));
         Assert.Equal("00:00 Remaining", TextOf("multiplierTimeLeftText"));
+        // a later end time starts the countdown again
+        UIController.instance.SetUpMultiplierText(DateTime.UtcNow.AddSeconds(30));
+        Do("wait 3");
+        Assert.InRange(SecondsLeft(), 25, 29);
+        Assert.NotNull(Find("multipliertwoXImage"));
 
         Animator pill = Find("Header").GetComponent<Animator>();
         Do("UIController ToggleHeaderPillExpandShrink");
@@ -125,6 +130,12 @@ public class HeaderFooterGamesTests : SceneTest
         Start();
         WaitLoaded();
         Assert.All(Boxes(), b => Assert.Equal(4, b.gameIconImage.sprite.texture.width));
+
+        // a title without news still ends the loading
+        EditState(s => Regex.Replace(s, "\"news\": \\[[^\\]]*\\]", "\"news\": []"));
+        Start();
+        WaitLoaded();
+        Assert.Equal(4, Boxes().Length);
     }
 
     [Fact]
@@ -143,6 +154,8 @@ public class HeaderFooterGamesTests : SceneTest
     [Fact]
     public void DataStoreSavesLoadsAndResetsTheCachedImages()
     {
+        int loads = 0;
+        DataStore.OnLoadFinished += () => loads++;
         DataStore.Load();
         Assert.Empty(PlayerDataStore.GamesData);
         PlayerDataStore.GamesData = new Dictionary<string, GameData> { { "Sky Dash", new GameData(Png(4, 3), Png(8, 2), "icon", "banner") } };
@@ -155,5 +168,12 @@ public class HeaderFooterGamesTests : SceneTest
         PlayerDataStore.GamesData = null;
         DataStore.Load();
         Assert.Empty(PlayerDataStore.GamesData);
+        Assert.Equal(3, loads);
+
+        // a file that is not a save starts an empty store and is closed, so it can be saved over
+        File.WriteAllText(Application.persistentDataPath + DataStore.saveFilePath, "not a save file");
+        DataStore.Load();
+        Assert.Empty(PlayerDataStore.GamesData);
+        DataStore.Save();
     }
 }

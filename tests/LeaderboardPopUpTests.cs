@@ -45,6 +45,11 @@ public class LeaderboardPopUpTests : SceneTest
         Assert.Equal("5", TextIn("playerLeaderboardEntry", "entryPlacementText"));
         Assert.Equal("3,200", TextIn("playerLeaderboardEntry", "entryScoreText"));
 
+        // a row filled again with a score of 0 keeps no payout of its earlier placement
+        Find("LeaderboardEntry(Clone)").GetComponent<PlayfabLeaderboardEntry>().SetEntryInformation("NovaQueen", 0, null);
+        Assert.Equal("0", TextIn("LeaderboardEntry(Clone)", "leaderboardPayoutText"));
+        Assert.Equal("0", TextIn("LeaderboardEntry(Clone)", "payoutExpansionText"));
+
         // once built, the panel closes with the footer and a second open builds no more rows
         Do("UIController FooterButtonPressed 4");
         Assert.Null(Find("leaderboardPanel"));

@@ -10,7 +10,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient client = new HttpClient();
         readonly Task task;
@@ -75,6 +75,12 @@ namespace UnityEngine
         internal void Wait()
         {
             task.Wait();
+        }
+
+        // releases the downloaded bytes
+        public void Dispose()
+        {
+            bytes = new byte[0];
         }
     }
 
