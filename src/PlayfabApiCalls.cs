@@ -33,15 +33,15 @@ public class PlayfabApiCalls : MonoBehaviour
     private PlayfabLeaderBoardUIController playFabLeaderboardUIController;
 
     private const string gamesListGameContentKey = "GamesList";
-    private const string leaderboardPayoutstGameContentKey = "LeaderboardPayouts";
-    private const string profileEntriesstGameContentaKey = "ProfileEntries";
+    private const string leaderboardPayoutsGameContentKey = "LeaderboardPayouts";
+    private const string profileEntriesGameContentKey = "ProfileEntries";
     private const string redeemPlayBucksListGameContentKey = "RedeemPlayBucksList";
-    private const string applicationVersiontGameContentKey = "Version";
+    private const string applicationVersionGameContentKey = "Version";
     private const string freeDrawingGameContentKey = "FreeDrawing";
     private const string statisticResetTimesGameContentKey = "StatisticResetTimes";
     private const string levelingDataGameContentKey = "LevelingData";
 
-    private const string infoUserPublisherDataKey = "Info";
+    private const string infoGameContentKey = "Info";
     private const string referralGameContentKey = "Referral";
 
     private const string profileUserTitleDataKey = "Profile";
@@ -1602,10 +1602,10 @@ public class PlayfabApiCalls : MonoBehaviour
         {
             result.Data.TryGetValue(gamesListGameContentKey, out PlayfabDataStore.gamesListJson);
             result.Data.TryGetValue(redeemPlayBucksListGameContentKey, out PlayfabDataStore.redeemPlayBucksListJson);
-            result.Data.TryGetValue(leaderboardPayoutstGameContentKey, out PlayfabDataStore.leaderboardPayoutsJson);
-            result.Data.TryGetValue(profileEntriesstGameContentaKey, out PlayfabDataStore.profileEntriesJson);
+            result.Data.TryGetValue(leaderboardPayoutsGameContentKey, out PlayfabDataStore.leaderboardPayoutsJson);
+            result.Data.TryGetValue(profileEntriesGameContentKey, out PlayfabDataStore.profileEntriesJson);
             result.Data.TryGetValue(levelingDataGameContentKey, out PlayfabDataStore.levelingDataJson);
-            result.Data.TryGetValue(infoUserPublisherDataKey, out PlayfabDataStore.infoJson);
+            result.Data.TryGetValue(infoGameContentKey, out PlayfabDataStore.infoJson);
             result.Data.TryGetValue(freeDrawingGameContentKey, out PlayfabDataStore.freeDrawingJson);
             result.Data.TryGetValue(statisticResetTimesGameContentKey, out PlayfabDataStore.statisticResetTimesJson);
             result.Data.TryGetValue(referralGameContentKey, out PlayfabDataStore.referralJson);
