@@ -664,12 +664,12 @@ public class PlayfabApiCalls : MonoBehaviour
         );
     }
 
-    public void PlayFabLeaderboardWinCloudScript(int t)
+    public void PlayFabLeaderboardWinCloudScript(int rank)
     {
         PlayFabClientAPI.ExecuteCloudScript(new PlayFab.ClientModels.ExecuteCloudScriptRequest()
         {
             FunctionName = "LeaderboardWinAddVCAndHistory",
-            FunctionParameter = new { rank = t },
+            FunctionParameter = new { rank = rank },
             GeneratePlayStreamEvent = true
         },
         result => 
@@ -768,15 +768,14 @@ public class PlayfabApiCalls : MonoBehaviour
         });
     }
 
-    public void PlayFabUpdateProfileDataCloudScript(InfoEntryType type, string data, string j)
+    public void PlayFabUpdateProfileDataCloudScript(InfoEntryType entryType, string data, string profileJson)
     {
-        InfoEntryType entryType = type;
         Debug.Log("ENTRY TYPE: " + entryType);
 
         PlayFabClientAPI.ExecuteCloudScript(new PlayFab.ClientModels.ExecuteCloudScriptRequest()
         {
             FunctionName = "UpdateProfileData",
-            FunctionParameter = new { entrytype = entryType.ToString(), datavalue = data, datavalue2 = j },
+            FunctionParameter = new { entrytype = entryType.ToString(), datavalue = data, datavalue2 = profileJson },
             GeneratePlayStreamEvent = true
         },
         result =>
@@ -857,9 +856,9 @@ public class PlayfabApiCalls : MonoBehaviour
         }
     }
 
-    public void PlayFabPurchaseGiftCardCloudScript(int index)
+    public void PlayFabPurchaseGiftCardCloudScript(int dollarAmount)
     {
-        string functionString = "PurchaseGiftCard" + index;
+        string functionString = "PurchaseGiftCard" + dollarAmount;
 
         PlayFabClientAPI.ExecuteCloudScript(new PlayFab.ClientModels.ExecuteCloudScriptRequest()
         {

@@ -252,10 +252,10 @@ public class PlayfabLeaderboardEntry : MonoBehaviour
             {
                 // each read of www.texture makes a new texture, so it is read once
                 Texture2D avatarTexture = www.texture;
-                Rect rectTransform = new Rect(0, 0, avatarTexture.width, avatarTexture.height);
+                Rect rect = new Rect(0, 0, avatarTexture.width, avatarTexture.height);
 
                 //convert the image from the url to a sprite
-                avatarImage = Sprite.Create(avatarTexture, rectTransform, new Vector2(0.5f, 0.5f), 300);
+                avatarImage = Sprite.Create(avatarTexture, rect, new Vector2(0.5f, 0.5f), 300);
                 entryAvatarImage.sprite = avatarImage;
             }
             www.Dispose();

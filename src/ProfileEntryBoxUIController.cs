@@ -96,7 +96,7 @@ public class ProfileEntryBoxUIController : BaseBoxUIController
     {
         JSONNode parseUserdata = JSON.Parse(PlayfabDataStore.profileJsonUserTitleData);
 
-        string watchText;
+        string storedValue;
         
 
         // With a stored value, show it in upper case and hide the reward. Otherwise show the
@@ -105,9 +105,9 @@ public class ProfileEntryBoxUIController : BaseBoxUIController
         {
             entryBoxNameText.text = ProfileEntryObject.BoxName;
 
-            watchText = parseUserdata[ProfileEntryObject.BoxName.ToLower()];
+            storedValue = parseUserdata[ProfileEntryObject.BoxName.ToLower()];
 
-            filledEntryBoxNameText.text = watchText.ToUpper();
+            filledEntryBoxNameText.text = storedValue.ToUpper();
 
             playBucksAmountText.gameObject.SetActive(false);
             playBucksExpandableBluePillText.gameObject.SetActive(false);

@@ -536,11 +536,11 @@ public class UIController : MonoBehaviour {
                 if (obj.Key != "version") {
                     // only split if isactive is true, so it will not appear at all
                     if (obj.Value["isactive"].AsBool) {
-                        GameObject gameObject = Instantiate(GameBoxObjectPrefab, GameBoxContentContainer.transform);
+                        GameObject gameBox = Instantiate(GameBoxObjectPrefab, GameBoxContentContainer.transform);
 
                         // simulating 2D array does not fit for google sheets
                         GameBoxObject gameBoxObject = new GameBoxObject();
-                        GameBoxUIController gameBoxController = gameObject.GetComponent<GameBoxUIController>();
+                        GameBoxUIController gameBoxController = gameBox.GetComponent<GameBoxUIController>();
 
                         gameBoxObject.GameTitle = obj.Value["gamename"].Value;
                         gameBoxObject.PlayBucksAmount = obj.Value["playbucksamount"].Value;
