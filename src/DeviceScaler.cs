@@ -12,7 +12,7 @@ public class DeviceScaler : MonoBehaviour
         int width = Screen.width;
         int height = Screen.height;
 
-        if((float)width / (float)height >= 0.6f)
+        if((float)width / height >= 0.6f)
         {
             canvasScaler.matchWidthOrHeight = 1;
         }

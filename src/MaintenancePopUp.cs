@@ -6,7 +6,7 @@ public class MaintenancePopUp : BasePopUp
     // Constructor
     public MaintenancePopUp()
     {
-        PopUpType = global::PopUpType.None;
+        PopUpType = PopUpType.None;
     }
 
     // Constructor

@@ -225,7 +225,7 @@ public class PlayfabLeaderboardEntry : MonoBehaviour
         // Values up to 999 are shown as they are.
         if (payout > 999)
         {
-            return ((float)payout / 1000f).ToString() + "K";
+            return (payout / 1000f).ToString() + "K";
         }
         else
         {

@@ -208,7 +208,7 @@ public class UIController : MonoBehaviour {
 
         int width = Screen.width;
         int height = Screen.height;
-        float aspectRatio = (float)width / (float)height;
+        float aspectRatio = (float)width / height;
         // Width over height of 0.60 or more counts as a tablet, for example 1536x2048 gives 0.75.
         // The five panels are then resized to the screen width and laid out at -2w to +2w, centred
         // on the games panel. The container is 5w wide, so this layout assumes exactly five
@@ -254,7 +254,7 @@ public class UIController : MonoBehaviour {
             // Evenly spaces panel stops across 0..1: with 5 panels the values are 0, 0.25, 0.5,
             // 0.75, 1. Index 0 keeps the default 0, so the loop starts at 1. A single panel would
             // divide by zero, giving NaN for no index.
-            mainContentContainerPanelScrollBarValue[i] = (float)i / ((float)mainContentContainerChildPanels.Length - 1);
+            mainContentContainerPanelScrollBarValue[i] = (float)i / (mainContentContainerChildPanels.Length - 1);
         }
 
         // The countdown starts here but idles until SetUpMultiplierText sets isTimerReady.
@@ -608,7 +608,7 @@ public class UIController : MonoBehaviour {
     }
 
     public void ToggleLoadingBar(bool value) {
-        loadingBarText.transform.parent.transform.gameObject.SetActive(value);
+        loadingBarText.transform.parent.gameObject.SetActive(value);
     }
 
 
@@ -726,7 +726,7 @@ public class UIController : MonoBehaviour {
 
                 ProfileEntryType entryType = ProfileEntryType.DEFAULT;
                 // An unknown or missing code falls back to DEFAULT.
-                switch ((int)obj.Value["infoentrytype"].AsInt) {
+                switch (obj.Value["infoentrytype"].AsInt) {
                     case 1:
                         entryType = ProfileEntryType.EMAIL;
                         break;
