@@ -15,11 +15,8 @@ public class FPSDisplay : MonoBehaviour
 
     public void Update()
     {
-        float current = 0;
-
         //Framerate not delta time
-        current = (int)(1f / Time.unscaledDeltaTime);
-        avgFrameRate = (int)current;
+        avgFrameRate = (int)(1f / Time.unscaledDeltaTime);
     }
 
     //Current framerate every .25 s

@@ -614,9 +614,6 @@ public class PlayfabApiCalls : MonoBehaviour
     public void PlayFabGetLeaderboard(int maxResultsCount, int startPosition, string statisticName)
     {
         Debug.Log("PlayFabGetLeaderboard");
-        PlayerProfileViewConstraints playerProfileViewConstraints = new PlayerProfileViewConstraints();
-        playerProfileViewConstraints.ShowAvatarUrl = true;
-
         PlayFabClientAPI.GetLeaderboard(new GetLeaderboardRequest()
         {
             MaxResultsCount = maxResultsCount,
@@ -1281,7 +1278,7 @@ public class PlayfabApiCalls : MonoBehaviour
             UserDataRecord record = null;
 
             result.Data.TryGetValue(historyUserPublisherDataKey, out record);
-            PlayfabDataStore.isComingFromNonPlayBucksFirstTime = record == null ? true : false;
+            PlayfabDataStore.isComingFromNonPlayBucksFirstTime = record == null;
 
             FirePlayFabApiCallSuccessEvent();
         },
@@ -1309,7 +1306,7 @@ public class PlayfabApiCalls : MonoBehaviour
 
             result.Data.TryGetValue(playerWinningsUserTitleDataKey, out record);
 
-            PlayfabDataStore.isPlayerWinningsDataMissing = record == null ? true : false;
+            PlayfabDataStore.isPlayerWinningsDataMissing = record == null;
 
             FirePlayFabApiCallSuccessEvent();
         },

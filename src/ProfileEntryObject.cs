@@ -20,8 +20,6 @@ public class ProfileEntryObject
         BoxName = "";
         ProfileEntryType = ProfileEntryType.DEFAULT;
         PlayBucksAmount = 0;
-
-        return;
     }
 
     public ProfileEntryObject(string name, ProfileEntryType kbType, int pbAmount)

@@ -561,8 +561,7 @@ public class UIController : MonoBehaviour {
                         for (int i = 0; i < objectivesCount; i++) {
                             string description = obj.Value["objectives"]["descriptions"][i];
                             int payout = obj.Value["objectives"]["payout"][i].AsInt;
-                            GameObjective gameObjective = new GameObjective(description, payout);
-                            gameObjectives[i] = gameObjective;
+                            gameObjectives[i] = new GameObjective(description, payout);
                         }
                         gameBoxObject.Objectives = gameObjectives;
 
@@ -791,8 +790,7 @@ public class UIController : MonoBehaviour {
 
         Stack<HistoryBoxObject> historyObjectStack = new Stack<HistoryBoxObject>();
 
-        JSONNode initial = JSON.Parse(jsonString);
-        JSONObject jsonStringObject = (JSONObject)initial;
+        JSONObject jsonStringObject = (JSONObject)JSON.Parse(jsonString);
         int historyCount = jsonStringObject["date"].Count;
         // if there is nothing in history, no point in looping
         if (historyCount != 0) {
@@ -828,11 +826,10 @@ public class UIController : MonoBehaviour {
                     historyDateObject.GetComponent<Text>().text = DateTimeFormatter.GetMonth(historyObj.Date.Month).ToUpper() + " " + historyObj.Date.Day;
                 }
 
-                HistoryBoxObject obj = historyObj;
                 GameObject newHistoryObject = Instantiate(HistoryBoxObjectPrefab, HistoryBoxContentContainer.transform);
                 historyObjectList.Add(newHistoryObject);
                 HistoryBoxUIController historyBoxUIController = newHistoryObject.GetComponent<HistoryBoxUIController>();
-                historyBoxUIController.HistoryBoxScript = obj;
+                historyBoxUIController.HistoryBoxScript = historyObj;
                 historyBoxUIController.SetUpUI();
                 yield return null;
             }
